@@ -1,0 +1,8 @@
+namespace RalreLin
+{
+    public enum SoundMode
+    {
+        MONO = 1,
+        STEREO
+    }
+}

@@ -1,0 +1,98 @@
+using RalreLin;
+using SDL2;
+
+namespace TestGame
+{
+    public class PhysicsTestPlayer2 : Entity
+    {
+        private CollisionBox PlayerCollision;
+
+        //PHYSICS VARS
+        private int Speed = 5;
+        private int JumpForce = 150;
+
+        public PhysicsTestPlayer2(string tag = "") : base(tag)
+        {
+
+        }
+
+        ~PhysicsTestPlayer2()
+        {
+            Destroy();
+        }
+
+        public override void Create(Transform transform)
+        {
+            base.Create(transform);
+
+            Sprite playerSprite = AddComponent<Sprite>("player_sprite");
+            playerSprite.Create("physicsTest_player.png", Vector2.One / 2);
+
+            PlayerCollision = AddComponent<CollisionBox>();
+            PlayerCollision.Create(32, 32, Vector2.One / 2, true);
+
+            InputManager.AddAction("player2_move_left", SDL.SDL_Keycode.SDLK_LEFT);
+            InputManager.AddAction("player2_move_right", SDL.SDL_Keycode.SDLK_RIGHT);
+            InputManager.AddAction("player2_move_up", SDL.SDL_Keycode.SDLK_UP);
+            InputManager.AddAction("player2_move_down", SDL.SDL_Keycode.SDLK_DOWN);
+            InputManager.AddAction("player2_move_jump", SDL.SDL_Keycode.SDLK_SPACE);
+
+            Physics.Create(150, 0, true);
+
+            Physics.ForceType = ForceType.Impulse;
+
+            Physics.GlobalGravity = 3;
+        }
+
+        public override void Update()
+        {
+            base.Update();
+
+            Physics.Update();
+
+            Vector2 dir = Vector2.Zero;
+            if (InputManager.ActionButtonIsHeld("player2_move_left"))
+            {
+                dir.X = -1;
+                Physics.ApplyForce(dir.Normalized() * Speed);
+            }
+            if (InputManager.ActionButtonIsHeld("player2_move_right"))
+            {
+                dir.X = 1;
+                Physics.ApplyForce(dir.Normalized() * Speed);
+            }
+
+            if (InputManager.ActionButtonIsHeld("player2_move_up"))
+            {
+                dir.Y = -1;
+                Physics.ApplyForce(dir.Normalized() * Speed);
+            }
+            if (InputManager.ActionButtonIsHeld("player2_move_down"))
+            {
+                dir.Y = 1;
+                Physics.ApplyForce(dir.Normalized() * Speed);
+            }
+
+            if (InputManager.ActionButtonIsPressed("player2_move_jump"))
+            {
+                dir.Y = -1;
+                Physics.ApplyForce(dir.Normalized() * JumpForce);
+            }
+        }
+
+        public override void Draw()
+        {
+            base.Draw();
+        }
+
+        public override void Destroy()
+        {
+            base.Destroy();
+        }
+
+        public override void OnEvent(Event _event)
+        {
+
+        }
+    }
+}
