@@ -71,7 +71,7 @@ namespace FMOD
 	/// Each member is its own bit, so a driver that is both connected and the default reports 3;
 	/// test each one with a bitwise and.
 	/// </summary>
-	[System.Flags]
+	[global::System.Flags]
 	public enum DRIVER_STATE : uint
 	{
 	    CONNECTED = 0x00000001,     /* System output driver is connected.  See System::SetOutput for explanation of when a device is lost. */
@@ -117,7 +117,7 @@ namespace FMOD
 	    public int                numbuffers;         /* RO.     Number of buffers.  Should be channels for each speaker. */
 	    public int[]              buffernumchannels;  /* RO.     Number of channels for each buffer. */
 	    public CHANNELMASK[]      bufferchannelmask;  /* RO.     Channel bits for each buffer describing each speaker. */
-	    public System.IntPtr[]    buffers;            /* RO.     Pointers to each buffer's PCM data.  E.g. float **buffers = { pointer to a 512 sample buffer, pointer to a different 512 sample buffer }; 2 buffers for stereo for example */
+	    public global::System.IntPtr[]    buffers;            /* RO.     Pointers to each buffer's PCM data.  E.g. float **buffers = { pointer to a 512 sample buffer, pointer to a different 512 sample buffer }; 2 buffers for stereo for example */
 	    public SPEAKERMODE        speakermode;        /* RO.     Speaker mode for buffers.  E.g. 5.1.  Can be an unknown value that is different to what is contained in STARTCALLBACK. */
 	}
 
