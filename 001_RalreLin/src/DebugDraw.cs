@@ -179,7 +179,7 @@ namespace RalreLin
                 if (DebugInfoTextArea.Text == null)
                 {
                     DebugInfoText = FramesInfo() + "\n" + AudioInfo() + "\n" + InputInfo();
-                    DebugInfoTextArea.Create(DebugInfoText, "consola.ttf");
+                    DebugInfoTextArea.Create(DebugInfoText, "consola.ttf", 14);
                 }
                 else
                 {

@@ -7,7 +7,7 @@ namespace RalreLin
         public Object Receiver;
         public object Variant;
 
-        public Event(string id, Object sender, Object receiver, object variant = null)
+        public Event(string id, Object sender = null, Object receiver = null, object variant = null)
         {
             EventID = new ID(id);
             Sender = sender;

@@ -58,8 +58,8 @@ public struct InputInfo
 
 	public ButtonState ButtonState { get {
 			if (ButtonValue != 0)
-				return (PrevButtonValue != 0) ? ButtonState.HELD : ButtonState.DOWN;
-			return (PrevButtonValue != 0) ? ButtonState.RELEASE : ButtonState.NONE;
+				return (PrevButtonValue != 0) ? ButtonState.HELD : ButtonState.PRESSED;
+			return (PrevButtonValue != 0) ? ButtonState.RELEASED : ButtonState.NONE;
 		}
 	}
 
