@@ -26,7 +26,7 @@ namespace TestGame
             spriteSheet.Create("zeldaTest.png", new Vector2(16, 26), 11, Vector2.One, Vector2.One);
 
             SheetSprite newSprite = AddComponent<SheetSprite>("sprite");
-            newSprite.Create(spriteSheet, new Vector2(0.5f, 0.75f), 0, 10, 0.1f, AnimationType.Looping);
+            newSprite.Create(spriteSheet, new Vector2(0.5f, 0.75f), 0, 10, 0.1f, AnimationType.LOOP);
             CollisionBox collider = AddComponent<CollisionBox>();
             collider.Create(16, 9, Vector2.One / 2, true);
 
@@ -62,7 +62,7 @@ namespace TestGame
                 dir.X = 1;
             }
 
-            Physics.ApplyForce(dir.Normalized() * Speed, ForceType.Acceleration);
+            Physics.ApplyForce(dir.Normalized() * Speed, ForceType.VELOCITY);
         }
 
         public override void Destroy()

@@ -39,7 +39,7 @@ namespace TestGame
 
             Physics.Create(1000, 0, false);
 
-            Physics.ForceType = ForceType.Acceleration;
+            Physics.ForceType = ForceType.VELOCITY;
 
             Physics.GlobalGravity = 3;
         }

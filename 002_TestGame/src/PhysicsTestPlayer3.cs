@@ -39,7 +39,7 @@ namespace TestGame
 
             Physics.Create(150, 0, true);
 
-            Physics.ForceType = ForceType.Impulse;
+            Physics.ForceType = ForceType.IMPULSE;
 
             Physics.GlobalGravity = 3;
         }

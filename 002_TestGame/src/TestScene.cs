@@ -67,7 +67,7 @@ namespace TestGame
             sprite2.Transform.Scale = Vector2.One * 5;
 
             sprite3 = AddObject<AnimatedSprite>(3);
-            ((AnimatedSprite)sprite3).Create(new[] { "test1.png", "test2.png", "test3.png", "test4.png" }, Color.WHITE, 0.1f, AnimationType.LoopLeftRight);
+            ((AnimatedSprite)sprite3).Create(new[] { "test1.png", "test2.png", "test3.png", "test4.png" }, Color.WHITE, 0.1f, AnimationType.WAVER);
             sprite3.Transform.Position = new Vector2(Engine.Rand.Next((int)Engine.WindowSize.X), Engine.Rand.Next((int)Engine.WindowSize.Y));
             sprite3.Transform.Scale = Vector2.One * 5;
             sprite3.Depth = 15;
@@ -81,7 +81,7 @@ namespace TestGame
             //texts
             textArea = AddObject<TextArea>(5);
             textArea.Create(@"\rHello, \bWorld!
-\gTest TextArea", "consola.ttf", 34, null, TextAlignment.center);
+\gTest TextArea", "consola.ttf", 34, null, TextAlignment.CENTER);
 
             textArea.Transform.Position = new Vector2(600, 100);
 

@@ -60,7 +60,7 @@ namespace TestGame
             sprite2.Transform.Scale = Vector2.One * 5;
 
             sprite3 = AddObject<AnimatedSprite>(3);
-            (sprite3 as AnimatedSprite).Create(new string[] { "test1.png", "test2.png", "test3.png", "test4.png" }, 0.1f, AnimationType.PingPong);
+            (sprite3 as AnimatedSprite).Create(new string[] { "test1.png", "test2.png", "test3.png", "test4.png" }, 0.1f, AnimationType.WAVER);
             sprite3.Transform.Position = new Vector2(Engine.Rand.Next((int)Engine.WindowSize.X), Engine.Rand.Next((int)Engine.WindowSize.Y));
             sprite3.Transform.Scale = Vector2.One * 5;
             sprite3.Depth = 15;
@@ -72,7 +72,7 @@ namespace TestGame
             sprite4.Depth = 12;
 
             textArea = AddObject<TextArea>(5);
-            textArea.Create("\\rHello, \\bWorld!\n\\gTest TextArea", "consola.ttf", 34, null, TextAlignment.Center);
+            textArea.Create("\\rHello, \\bWorld!\n\\gTest TextArea", "consola.ttf", 34, null, TextAlignment.CENTER);
             textArea.Transform.Position = new Vector2(600, 100);
 
             textBlock = AddObject<TextBlock>(5);
