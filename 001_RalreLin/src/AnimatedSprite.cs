@@ -72,7 +72,7 @@ namespace RalreLin
             foreach (string textureName in frameTextureNames)
             {
                 Texture frame = new Texture();
-                frame.Create(textureName, SDL.SDL_RendererFlip.SDL_FLIP_NONE);
+                frame.Create(textureName, flip);
                 Frames.Add(frame);
             }
             FrameIndex = 0;
@@ -94,7 +94,7 @@ namespace RalreLin
             foreach (string textureName in frameTextureNames)
             {
                 Texture frame = new Texture();
-                frame.Create(textureName, colorKey, SDL.SDL_RendererFlip.SDL_FLIP_NONE);
+                frame.Create(textureName, colorKey, flip);
                 Frames.Add(frame);
             }
             FrameIndex = 0;

@@ -14,6 +14,9 @@ namespace RalreLin
         private Color TransitionFadeInColor = Color.BLACK;
         private float TransitionFadeOutSpeed = 2.0f;
         private float TransitionFadeInSpeed = 2.0f;
+
+        //Colour the window is cleared with each frame; null for the renderer's default grey
+        private Color BgFillColor = null;
         #endregion Properties
 
         #region Methods
@@ -58,7 +61,7 @@ namespace RalreLin
             {
                 //clear the window and prepare for next frame draw
                 SDL.SDL_SetRenderDrawBlendMode(Renderer.SDLRenderer, SDL.SDL_BlendMode.SDL_BLENDMODE_BLEND);
-                Renderer.SetDrawColor(Renderer.DEFAULT_BG_FILL_COLOR);
+                Renderer.SetDrawColor(BgFillColor);
                 Renderer.BeginFrame();
 
                 SceneManager.CurrentScene.Draw();
@@ -86,7 +89,7 @@ namespace RalreLin
         //Public game-loop used to run the game loop
         public void Run(string title, int windowWidth = 640, int windowHeight = 480, float renderScale = 1, Color bgFillColor = null, string windowIcon = "")
         {
-            Renderer.SetDrawColor(bgFillColor);
+            BgFillColor = bgFillColor;
             Run(title, windowWidth, windowHeight, renderScale, windowIcon);
         }
         public void Run(string title, int windowWidth = 640, int windowHeight = 480, float renderScale = 1, string windowIcon = "")
@@ -98,6 +101,12 @@ namespace RalreLin
             {
                 BaseUpdate();
                 BaseRender();
+
+                if (Engine.EngineState == EngineState.RESTART)
+                {
+                    BaseShutdown();
+                    BaseInitialize(title, windowWidth, windowHeight, renderScale, windowIcon);
+                }
             }
 
             BaseShutdown();

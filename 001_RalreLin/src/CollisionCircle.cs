@@ -104,9 +104,15 @@ namespace RalreLin
             }
             else if (collision is CollisionBox)
             {
-                var shifted = this;
-                shifted.Position += offset;
-                return ((CollisionBox)collision).IsWithin(shifted);
+                Vector2 size = ((CollisionBox)collision).Size;
+                Vector2 origin = collision.Position - (size * collision.OriginPoint);
+                Vector2 center = Position + offset;
+
+                return
+                    center.X - Radius >= origin.X &&
+                    center.Y - Radius >= origin.Y &&
+                    center.X + Radius <= origin.X + size.X &&
+                    center.Y + Radius <= origin.Y + size.Y;
             }
 
             // if type is not supported

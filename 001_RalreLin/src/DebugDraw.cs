@@ -37,7 +37,11 @@ namespace RalreLin
         /// <summary>
         /// <para>Destroy the debug draw.</para>
         /// </summary>
-        public static void Destroy() { }
+        public static void Destroy()
+        {
+            DebugInfoTextArea.Destroy();
+            DebugInfoTextArea = new TextArea("");
+        }
 
         /// <summary>
         /// <para>Draws a debug point.</para>

@@ -59,6 +59,7 @@ namespace RalreLin
             Renderer.Initialize(renderScale);
             FontManager.Initialize();
             AudioManager.Initialize();
+            AchievementManager.Initialize();
             IsDebugMode = false;
             EngineState = EngineState.RUNNING;
         }
@@ -150,11 +151,11 @@ namespace RalreLin
             AudioManager.Shutdown();
 
             FontManager.Shutdown();
+            DebugDraw.Destroy();
             Renderer.Shutdown();
             GameControllerManager.Shutdown();
             InputManager.Shutdown();
             Timer.Shutdown();
-            DebugDraw.Destroy();
 
             SDL.SDL_DestroyWindow(Window);
             SDL_ttf.TTF_Quit();

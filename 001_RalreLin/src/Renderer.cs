@@ -93,9 +93,9 @@ namespace RalreLin
         public static void Render()
         {
             // Skipped entirely at alpha 0; otherwise it covers Engine.WindowSize in the fade color
-            // through FillRect.
+            // through FillRect, placed against Camera.Offset so it covers the whole window.
             if (FadeAlpha != 0)
-                FillRect(Vector2.Zero, Engine.WindowSize, Fade);
+                FillRect(-Camera.Offset, Engine.WindowSize, Fade);
         }
 
         public static void Shutdown()

@@ -82,7 +82,11 @@ namespace RalreLin
         }
 
         #region Object Methods
-        public void AddObject(Object obj) => Objects.Add(obj);
+        public void AddObject(Object obj)
+        {
+            obj.ParentSceneLayer = this;
+            Objects.Add(obj);
+        }
 
         public T AddObject<T>(string tag = "") where T : Object
         {

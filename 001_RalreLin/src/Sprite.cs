@@ -38,7 +38,7 @@ namespace RalreLin
         public virtual void Create(string textureName, Vector2 originPoint, SDL.SDL_RendererFlip flip = SDL.SDL_RendererFlip.SDL_FLIP_NONE)
         {
             Texture = new Texture();
-            Texture.Create(textureName);
+            Texture.Create(textureName, flip);
             
             OriginPoint = originPoint;
         }
@@ -48,7 +48,7 @@ namespace RalreLin
         public virtual void Create(string textureName, Color colorKey, Vector2 originPoint, SDL.SDL_RendererFlip flip = SDL.SDL_RendererFlip.SDL_FLIP_NONE)
         {
             Texture = new Texture();
-            Texture.Create(textureName, colorKey);
+            Texture.Create(textureName, colorKey, flip);
 
             OriginPoint = originPoint;
         }
