@@ -75,6 +75,7 @@ namespace RalreLin.Tests
             Engine.Game = Game = game ?? new Game2(sceneID);
             GC.SuppressFinalize(Game);
             Game.BaseInitialize("Title", 800, 600, 1, "enemy01A.png");
+            Camera.Position = Engine.WindowSize / 2f;
         }
 
         public static void Stop() => Game.BaseShutdown();
@@ -97,12 +98,29 @@ namespace RalreLin.Tests
             return condition();
         }
 
+        // Lets the game read the events already queued, a frame at a time as they come due
+        public static void Drain()
+        {
+            while (SDL.SDL_HasEvents(SDL.SDL_EventType.SDL_FIRSTEVENT, SDL.SDL_EventType.SDL_LASTEVENT) == SDL.SDL_bool.SDL_TRUE)
+            {
+                Game.BaseUpdate();
+                Game.BaseRender();
+            }
+        }
+
+        // Queues an event behind those already read, so that the next frame reads it first
+        public static void Push(SDL.SDL_Event e)
+        {
+            if (Game != null && Engine.EngineState == EngineState.RUNNING) Drain();
+            SDL.SDL_PushEvent(ref e);
+        }
+
         public static void PushKey(SDL.SDL_Keycode key, bool down)
         {
             SDL.SDL_Event e = new SDL.SDL_Event();
             e.type = down ? SDL.SDL_EventType.SDL_KEYDOWN : SDL.SDL_EventType.SDL_KEYUP;
             e.key.keysym.sym = key;
-            SDL.SDL_PushEvent(ref e);
+            Push(e);
         }
 
         // Presses a key for one frame and holds it
