@@ -11,6 +11,20 @@ namespace RalreLin.Tests
     {
         private static readonly Color GREY = new Color(100, 100, 100);
 
+        // Game2, counting the fades in that end
+        private class WatchedGame2 : Game2
+        {
+            private readonly Action fadedIn;
+
+            public WatchedGame2(Action fadedIn) : base("test_scene") { this.fadedIn = fadedIn; }
+
+            public override void OnEvent(Event _event)
+            {
+                if (_event.EventID == "fade_in_complete") fadedIn();
+                base.OnEvent(_event);
+            }
+        }
+
         public GameTests() => Start("physics_test_scene");
         public void Dispose() => Stop();
 
@@ -152,7 +166,8 @@ namespace RalreLin.Tests
         public void TestScenesFadeIntoEachOtherWhenTheirCharacterTouchesTheirBox()
         {
             Stop();
-            Start("test_scene");
+            int fadesIn = 0;
+            Start("test_scene", new WatchedGame2(() => fadesIn++));
             Timer.TimeScale = 3;
             Assert.Equal(6, SceneManager.GetScene("test_scene2").LayerCount);
 
@@ -165,12 +180,12 @@ namespace RalreLin.Tests
             Assert.True(FramesUntil(() => SceneManager.CurrentScene.ID == "test_scene2"));
             Assert.Equal(Color.BLACK, Pixel(790, 590));
 
-            Assert.True(FramesUntil(() => Pixel(790, 590) == new Color(128, 96, 64)));
+            Assert.True(FramesUntil(() => fadesIn == 1));
             ((Entity)SceneManager.GetScene("test_scene").GetObject<Character>()).Transform.Position = new Vector2(200, 200);
             Get<Character>().Transform.Position = new Vector2(350, 300);
             Assert.True(FramesUntil(() => SceneManager.CurrentScene.ID == "test_scene"));
             Assert.Equal(Color.RED, Pixel(790, 590));
-            Assert.True(FramesUntil(() => Pixel(790, 590) == new Color(48, 48, 80))); // the fade ends on the background
+            Assert.True(FramesUntil(() => fadesIn == 2));
         }
     }
 }

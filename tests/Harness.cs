@@ -37,8 +37,11 @@ namespace RalreLin.Tests
         private static bool started = false;
 
         // Done once, before the first game starts
-        private static void StartOnce()
+        public static void Init()
         {
+            if (started) return;
+            started = true;
+
             SDL.SDL_SetHint("SDL_VIDEODRIVER", "dummy");
             SDL.SDL_SetHint("SDL_AUDIODRIVER", "dummy");
 
@@ -67,11 +70,7 @@ namespace RalreLin.Tests
         // Starts a game on a scene as StartMain does, with the engine as BaseGame sets it going
         public static void Start(string sceneID, BaseGame game = null)
         {
-            if (!started)
-            {
-                started = true;
-                StartOnce();
-            }
+            Init();
             Engine.Game = Game = game ?? new Game2(sceneID);
             GC.SuppressFinalize(Game);
             Game.BaseInitialize("Title", 800, 600, 1, "enemy01A.png");
@@ -154,15 +153,17 @@ namespace RalreLin.Tests
             return new Color((byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
         }
 
-        // Counts the pixels in a rectangle that differ from the colour
-        public static int PixelsOtherThan(Color color, int x, int y, int w, int h)
+        // Counts the pixels in a rectangle that match
+        public static int Count(Predicate<Color> match, int x, int y, int w, int h)
         {
             int count = 0;
             for (int j = y; j < y + h; j++)
                 for (int i = x; i < x + w; i++)
-                    if (Pixel(i, j) != color) count++;
+                    if (match(Pixel(i, j))) count++;
             return count;
         }
+
+        public static int PixelsOtherThan(Color color, int x, int y, int w, int h) => Count(c => c != color, x, y, w, h);
 
         // Writes a BMP into gfx/ with a left and a right half of two colours, under a name a test owns
         public static string WriteImage(string name, int width, int height, Color left, Color right)
