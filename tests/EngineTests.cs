@@ -16,7 +16,14 @@ namespace RalreLin.Tests
         public Action Script;
         public List<string> Events = new List<string>();
 
-        public HookedGame(string sceneID = "probe") : base(sceneID) { }
+        public HookedGame(string sceneID = "probe") : base(Ready(sceneID)) { }
+
+        // The test scenes exist once the harness is set up
+        private static string Ready(string sceneID)
+        {
+            Init();
+            return sceneID;
+        }
 
         public override void Initialize() => Initialized++;
         public override void Update()
@@ -46,7 +53,6 @@ namespace RalreLin.Tests
     {
         private static HookedGame NewGame()
         {
-            Init();
             HookedGame game = new HookedGame();
             Engine.Game = game;
             GC.SuppressFinalize(game);
