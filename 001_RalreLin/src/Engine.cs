@@ -152,6 +152,7 @@ namespace RalreLin
 
             FontManager.Shutdown();
             DebugDraw.Destroy();
+            TextureManager.Shutdown();
             Renderer.Shutdown();
             GameControllerManager.Shutdown();
             InputManager.Shutdown();
