@@ -34,6 +34,9 @@ namespace RalreLin.Tests
         public static float MainTargetFPS;
         public static bool MainReturned;
 
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
         private static bool started = false;
 
         // Done once, before the first game starts
@@ -42,8 +45,10 @@ namespace RalreLin.Tests
             if (started) return;
             started = true;
 
-            SDL.SDL_SetHint("SDL_VIDEODRIVER", "dummy");
-            SDL.SDL_SetHint("SDL_AUDIODRIVER", "dummy");
+            // In the environment, since SDL_Quit forgets hints
+            setenv("SDL_VIDEODRIVER", "dummy", 1);
+            setenv("SDL_AUDIODRIVER", "dummy", 1);
+            setenv("SDL_JOYSTICK_ALLOW_BACKGROUND_EVENTS", "1", 1); // a window with no display has no focus
 
             new ProbeScene("probe");
             new ProbeScene("probe2");
