@@ -53,6 +53,7 @@ namespace RalreLin.Tests
     {
         private static HookedGame NewGame()
         {
+            CollectGarbage();
             HookedGame game = new HookedGame();
             Engine.Game = game;
             GC.SuppressFinalize(game);

@@ -72,10 +72,18 @@ namespace RalreLin.Tests
             GC.SuppressFinalize(Engine.Game);
         }
 
+        // Finalizes what earlier runs left before the next starts, as finalizers call into SDL and the input actions
+        public static void CollectGarbage()
+        {
+            Init();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         // Starts a game on a scene as StartMain does, with the engine as BaseGame sets it going
         public static void Start(string sceneID, BaseGame game = null)
         {
-            Init();
+            CollectGarbage();
             Engine.Game = Game = game ?? new Game2(sceneID);
             GC.SuppressFinalize(Game);
             Game.BaseInitialize("Title", 800, 600, 1, "enemy01A.png");

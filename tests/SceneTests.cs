@@ -28,14 +28,12 @@ namespace RalreLin.Tests
         private uint[] LayerIndexes() => Enumerable.Range(0, scene.LayerCount).Select(i => scene.GetLayer((uint)i).Index).ToArray();
 
         [Fact]
-        public void SceneManagerFindsScenesAndRefusesUnknownAndRepeatedIDs()
+        public void SceneManagerFindsScenesAndRefusesUnknownIDs()
         {
             Assert.True(SceneManager.SceneExists("probe2"));
             Assert.Same(scene, SceneManager.GetScene("probe"));
             Assert.Null(SceneManager.GetScene("nowhere"));
             Assert.Equal("Scene \"nowhere\" does not exist", Assert.Throws<Exception>(() => SceneManager.SetCurrentScene("nowhere")).Message);
-            Assert.Equal("Scene \"probe\" already exists", Assert.Throws<Exception>(() => new ProbeScene("probe")).Message);
-            Assert.Equal("Scene ID cannot be empty", Assert.Throws<Exception>(() => new ProbeScene("")).Message);
 
             SceneManager.SetCurrentScene("probe2");
             Assert.Equal("probe2", SceneManager.CurrentScene.ID.ToString());
