@@ -65,7 +65,7 @@ namespace RalreLin.Tests
                 uint frame = Timer.FrameCount;
                 while (Timer.FrameCount < frame + 2) Thread.Sleep(10);
                 PushKey(SDL.SDL_Keycode.SDLK_ESCAPE, false);
-            });
+            }) { IsBackground = true };
             watcher.Start();
             typeof(StartMain).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
             MainReturned = true;

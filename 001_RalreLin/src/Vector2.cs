@@ -52,6 +52,5 @@ namespace RalreLin
 
 		public override bool Equals(object obj) { return obj is Vector2 && this == (Vector2)obj; }
 		public override int GetHashCode() { return X.GetHashCode() * 31 + Y.GetHashCode(); }
-		public override string ToString() { return "(" + X + ", " + Y + ")"; }
 	}
 }
