@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 using static RalreLin.Tests.Harness;
+using static SDL2.SDL;
 using static SDL2.SDL.SDL_RendererFlip;
 
 namespace RalreLin.Tests
@@ -32,6 +33,11 @@ namespace RalreLin.Tests
         }
 
         private static int Pixels(Color color, int x, int y, int w, int h) => Count(c => c == color, x, y, w, h);
+
+        private static bool Exists(IntPtr texture) => SDL_QueryTexture(texture, out _, out _, out _, out _) == 0;
+
+        // The font files the process holds open
+        private static int OpenFonts() => Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.EndsWith(".ttf") == true);
 
         [Fact]
         public void RendererDrawsShapesShiftedByTheCameraAndDebugShapesOnlyInDebugMode()
@@ -90,6 +96,36 @@ namespace RalreLin.Tests
 
             Assert.Equal("The file 'missing.png' was not found or does not exist",
                 Assert.Throws<Exception>(() => new Texture().Create("missing.png")).Message);
+        }
+
+        [Fact]
+        public void TexturesLeftToTheCollectorGoOnTheEngineThreadWhileTheirRendererStands()
+        {
+            IntPtr texture = IntPtr.Zero, sheet = IntPtr.Zero;
+            Abandon(() =>
+            {
+                Texture left = new Texture();
+                left.Create(halves);
+                texture = left.SDLTexture;
+                TextureSheet leftSheet = new TextureSheet();
+                leftSheet.Create(halves, new Vector2(10, 10), 2);
+                sheet = leftSheet.SDLTexture;
+                new Sprite(); new SheetSprite(); new Background(); new Tilemap(); new TextBlock(); new Entity(""); // never created
+            });
+            CollectGarbage();
+            Assert.True(Exists(texture));
+            Assert.True(Exists(sheet));
+            Frames();
+            Assert.False(Exists(texture));
+            Assert.False(Exists(sheet));
+
+            Texture old = new Texture();
+            old.Create(halves);
+            Stop();
+            Start("probe");
+            SDL_ClearError();
+            old.Destroy(); // its texture went with the old renderer
+            Assert.Equal("", SDL_GetError());
         }
 
         [Fact]
@@ -212,7 +248,6 @@ namespace RalreLin.Tests
                 Assert.Throws<Exception>(() => tileset.Draw(2, new Transform())).Message);
             Assert.Throws<Exception>(() => tileset.SetTileAnimation(0, 1f, 5));
             Tilemap empty = new Tilemap();
-            GC.SuppressFinalize(empty);
             Assert.Equal("tileIndexMap cannot be empty", Assert.Throws<Exception>(() => empty.Create(tileset, new int[0, 0], Vector2.Zero)).Message);
             tilemap.Destroy();
         }
@@ -262,6 +297,8 @@ namespace RalreLin.Tests
             fontSheet.Create(halves, "AB", new Vector2(10, 10), 2);
             FontSheetTextBlock block = new FontSheetTextBlock();
             block.Create(fontSheet, "BA?");
+            Abandon(() => new FontSheetTextBlock().Create(fontSheet, "A")); // shares the sheet, and is left to the collector
+            CollectGarbage();
             block.Transform.Position = new Vector2(100, 100);
             block.Transform.Scale = Vector2.One;
 

@@ -56,7 +56,6 @@ namespace RalreLin.Tests
             CollectGarbage();
             HookedGame game = new HookedGame();
             Engine.Game = game;
-            GC.SuppressFinalize(game);
             return game;
         }
 

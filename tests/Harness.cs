@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using SDL2;
@@ -69,7 +70,6 @@ namespace RalreLin.Tests
             watcher.Start();
             typeof(StartMain).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
             MainReturned = true;
-            GC.SuppressFinalize(Engine.Game);
         }
 
         // Finalizes what earlier runs left before the next starts, as finalizers call into SDL and the input actions
@@ -85,7 +85,6 @@ namespace RalreLin.Tests
         {
             CollectGarbage();
             Engine.Game = Game = game ?? new Game2(sceneID);
-            GC.SuppressFinalize(Game);
             Game.BaseInitialize("Title", 800, 600, 1, "enemy01A.png");
             Camera.Position = Engine.WindowSize / 2f;
         }
@@ -178,7 +177,11 @@ namespace RalreLin.Tests
 
         public static int PixelsOtherThan(Color color, int x, int y, int w, int h) => Count(c => c != color, x, y, w, h);
 
-        // Writes a BMP into gfx/ with a left and a right half of two colours, under a name a test owns
+        // Makes objects in a frame of its own, so that the collector can take them once it returns
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Abandon(Action make) => make();
+
+        // Writes a BMP, or a PNG if the name says so, into gfx/ with a left and a right half of two colours, under a name a test owns
         public static string WriteImage(string name, int width, int height, Color left, Color right)
         {
             IntPtr surface = SDL.SDL_CreateRGBSurfaceWithFormat(0, width, height, 32, SDL.SDL_PIXELFORMAT_ARGB8888);
@@ -186,7 +189,8 @@ namespace RalreLin.Tests
             SDL.SDL_FillRect(surface, ref half, (uint)left);
             half.x = width / 2;
             SDL.SDL_FillRect(surface, ref half, (uint)right);
-            SDL.SDL_SaveBMP(surface, Engine.GfxPath + name);
+            if (name.EndsWith(".png")) SDL_image.IMG_SavePNG(surface, Engine.GfxPath + name);
+            else SDL.SDL_SaveBMP(surface, Engine.GfxPath + name);
             SDL.SDL_FreeSurface(surface);
             return name;
         }

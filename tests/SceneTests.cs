@@ -34,6 +34,9 @@ namespace RalreLin.Tests
             Assert.Same(scene, SceneManager.GetScene("probe"));
             Assert.Null(SceneManager.GetScene("nowhere"));
             Assert.Equal("Scene \"nowhere\" does not exist", Assert.Throws<Exception>(() => SceneManager.SetCurrentScene("nowhere")).Message);
+            Assert.Equal("Scene ID cannot be empty", Assert.Throws<Exception>(() => new ProbeScene("")).Message);
+            Assert.Equal("Scene \"probe\" already exists", Assert.Throws<Exception>(() => new ProbeScene("probe")).Message);
+            CollectGarbage(); // the scenes half made go quietly
 
             SceneManager.SetCurrentScene("probe2");
             Assert.Equal("probe2", SceneManager.CurrentScene.ID.ToString());

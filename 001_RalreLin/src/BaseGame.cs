@@ -24,15 +24,17 @@ namespace RalreLin
         // Constructor
         public BaseGame(string startingSceneID)
         {
+            GC.SuppressFinalize(this); //until it is initialized
             SceneManager.SetCurrentScene(startingSceneID);
         }
 
-        // Destructor
+        // Destructor: shuts down a game that was initialized and not shut down
         ~BaseGame() {  BaseShutdown(); }
 
         // Initializes the game
         internal void BaseInitialize(string title, int windowWidth, int windowHeight, float renderScale = 1, string windowIcon = "")
         {
+            GC.ReRegisterForFinalize(this);
             Engine.Initialize(title, windowWidth, windowHeight, renderScale);
             if (windowIcon != "") Engine.SetWindowIcon(windowIcon);
             EventManager.Initialize(this);
@@ -79,6 +81,7 @@ namespace RalreLin
             SceneManager.Shutdown();
             Shutdown();
             Engine.Shutdown();
+            GC.SuppressFinalize(this);
         }
 
         public virtual void Initialize() { }

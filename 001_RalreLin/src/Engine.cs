@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using SDL2;
@@ -41,6 +42,15 @@ namespace RalreLin
         public static readonly string FontsPath = ResourcesPath + "gfx/fonts/";
         public static readonly string SfxPath = ResourcesPath + "sfx/";
 
+        //Counts the shutdowns: an SDL texture or font made before the last one went with the renderer and font library
+        internal static int ShutdownCount { get; private set; } = 0;
+
+        //Thread the engine runs on; SDL textures and fonts are released on it alone
+        private static int ThreadID;
+
+        //Releases asked for on another thread (by a finalizer), run on the engine's thread at its next update
+        private static readonly ConcurrentQueue<(int, Action)> PendingReleases = new ConcurrentQueue<(int, Action)>();
+
         #endregion Properties
 
         #region Methods
@@ -48,6 +58,7 @@ namespace RalreLin
         //Initializes the Engine
         public static void Initialize(string title, int width, int height, float renderScale = 1f)
         {
+            ThreadID = Environment.CurrentManagedThreadId;
             SDL.SDL_Init(SDL.SDL_INIT_EVERYTHING);
             SDL_ttf.TTF_Init();
             Window = SDL.SDL_CreateWindow(title, SDL.SDL_WINDOWPOS_CENTERED, SDL.SDL_WINDOWPOS_CENTERED, width, height, SDL.SDL_WindowFlags.SDL_WINDOW_SHOWN);
@@ -124,6 +135,9 @@ namespace RalreLin
         //Updates the Engine
         public static void Update()
         {
+            while (PendingReleases.TryDequeue(out (int, Action) pending))
+                Release(pending.Item1, pending.Item2);
+
             Renderer.Update();
             AudioManager.Update();
 
@@ -161,6 +175,15 @@ namespace RalreLin
             SDL.SDL_DestroyWindow(Window);
             SDL_ttf.TTF_Quit();
             SDL.SDL_Quit();
+            ShutdownCount++;
+        }
+
+        //Releases an SDL texture or font made before the given number of shutdowns, on the engine's thread
+        internal static void Release(int shutdownCount, Action release)
+        {
+            if (shutdownCount != ShutdownCount) return; //it went at a shutdown since
+            if (Environment.CurrentManagedThreadId == ThreadID) release();
+            else PendingReleases.Enqueue((shutdownCount, release));
         }
 
         //Restarts the Engine

@@ -99,12 +99,12 @@ namespace RalreLin
 
         public override void Dispose()
         {
-            for (int i = 0; i < Components.Count; i++)
+            for (int i = 0; i < Components?.Count; i++)
             {
                 Components[i].Destroy();
                 Components[i] = null;
             }
-            Components.Clear();
+            Components?.Clear();
 
             if (Physics != null)
             {

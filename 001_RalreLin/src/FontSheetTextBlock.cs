@@ -1,7 +1,8 @@
 /*
  * Lays out a single line of text using a FontSheet. Create binds the sheet and the text, and Draw
  * places each character a fixed advance to the right of the block's position. Destroy and Dispose
- * release the bound FontSheet, which affects every other user of that same instance.
+ * release the bound FontSheet, which affects every other user of that same instance; finalizing a
+ * block leaves the sheet to them.
  */
 namespace RalreLin
 {
@@ -48,7 +49,9 @@ namespace RalreLin
         /// </summary>
         ~FontSheetTextBlock()
         {
-            Destroy();
+            // The font sheet may be shared with other blocks and is finalized on its own, so the
+            // block lets go of it here, before the base finalizer calls Destroy.
+            FontSheet = null;
         }
 
         /// <summary>

@@ -59,6 +59,8 @@ namespace RalreLin
 
         public override void Dispose()
         {
+            if (Layers == null) return; //never created
+
             for (int i = 0; i < LayerCount; i++)
             {
                 Layers[i].Destroy();

@@ -133,7 +133,7 @@ namespace RalreLin
         public override void Destroy() => Dispose();
         public override void Dispose()
         {
-            SpriteSheet.Destroy();
+            SpriteSheet?.Destroy();
         }
     }
 }

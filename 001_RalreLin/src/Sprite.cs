@@ -73,7 +73,7 @@ namespace RalreLin
         public override void Destroy() => Dispose();
         public override void Dispose()
         {
-            Texture.Destroy();
+            Texture?.Destroy();
         }
     }
 }

@@ -199,6 +199,8 @@ namespace RalreLin
 
         public override void Dispose()
         {
+            if (Textures == null) return; //never created
+
             for (int i = 0; i < Textures.Count; i++)
             {
                 if (Textures[i] != null)

@@ -5,7 +5,18 @@ namespace RalreLin
 {
     public class Texture : IDisposable
     {
-        public IntPtr SDLTexture { get; set; }
+        private IntPtr sdlTexture;
+        public IntPtr SDLTexture
+        {
+            get => sdlTexture;
+            set
+            {
+                sdlTexture = value;
+                shutdownCount = Engine.ShutdownCount;
+            }
+        }
+        //Engine.ShutdownCount when the SDL texture was made
+        private int shutdownCount;
         public string TextureName { get; private set; }
         public Vector2 TexturePosition { get; private set; }
         public Vector2 TextureSize { get; private set; }
@@ -217,7 +228,8 @@ namespace RalreLin
         {
             if (SDLTexture != IntPtr.Zero)
             {
-                SDL.SDL_DestroyTexture(SDLTexture);
+                IntPtr texture = SDLTexture;
+                Engine.Release(shutdownCount, () => SDL.SDL_DestroyTexture(texture));
                 SDLTexture = IntPtr.Zero;
             }
         }

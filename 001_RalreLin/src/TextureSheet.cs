@@ -15,7 +15,18 @@ namespace RalreLin
 		/// <summary>
 		/// The SDL pointer referring to the texture in memory
 		/// </summary>
-		public IntPtr SDLTexture { get; private set; }
+		public IntPtr SDLTexture
+		{
+			get { return sdlTexture; }
+			private set
+			{
+				sdlTexture = value;
+				shutdownCount = Engine.ShutdownCount;
+			}
+		}
+		IntPtr sdlTexture;
+		// Engine.ShutdownCount when the SDL texture was made
+		int shutdownCount;
 
 		/// <summary>
 		/// The opacity (transparency) of the texture.  From 0 to 255
@@ -150,7 +161,8 @@ namespace RalreLin
 		{
 			if (SDLTexture != IntPtr.Zero)
 			{
-				SDL.SDL_DestroyTexture(SDLTexture);
+				IntPtr texture = SDLTexture;
+				Engine.Release(shutdownCount, () => SDL.SDL_DestroyTexture(texture));
 				SDLTexture = IntPtr.Zero;
 			}
 		}

@@ -42,6 +42,6 @@ namespace RalreLin
         public override void Update() => Tileset.UpdateAnimatedTiles();
 
         public override void Destroy() => Dispose();
-        public override void Dispose() => Tileset.Destroy();
+        public override void Dispose() => Tileset?.Destroy();
     }
 }
