@@ -22,7 +22,7 @@ namespace RalreLin.Tests
         public void Dispose()
         {
             Stop();
-            foreach (string file in Directory.GetFiles(Engine.GfxPath, "test_*.bmp"))
+            foreach (string file in Directory.GetFiles(Engine.GfxPath, "test_*"))
                 File.Delete(file);
         }
 
@@ -88,11 +88,17 @@ namespace RalreLin.Tests
 
             Texture keyed = new Texture();
             keyed.Create(WriteImage("test_keyed.bmp", 20, 10, Color.WHITE, Color.RED), Color.WHITE);
+            Texture keyedPng = new Texture(); // held in another pixel format
+            keyedPng.Create(WriteImage("test_keyed.png", 20, 10, Color.RED, Color.BLUE), Color.RED);
             Clear();
             keyed.Draw(new Transform(new Vector2(100, 100)));
+            keyedPng.Draw(new Transform(new Vector2(200, 100)));
             Assert.Equal(Color.BLACK, Pixel(102, 102));
             Assert.Equal(Color.RED, Pixel(117, 102));
+            Assert.Equal(Color.BLACK, Pixel(202, 102));
+            Assert.Equal(Color.BLUE, Pixel(217, 102));
             keyed.Destroy();
+            keyedPng.Destroy();
 
             Assert.Equal("The file 'missing.png' was not found or does not exist",
                 Assert.Throws<Exception>(() => new Texture().Create("missing.png")).Message);
@@ -179,6 +185,14 @@ namespace RalreLin.Tests
             Clear();
             sheet.Draw(1, new Transform(new Vector2(100, 100)));
             Assert.Equal(Color.BLUE, Pixel(102, 102));
+
+            TextureSheet keyed = new TextureSheet();
+            keyed.Create(WriteImage("test_keyed.png", 20, 10, Color.RED, Color.BLUE), Color.RED, new Vector2(10, 10), 2);
+            keyed.Draw(0, new Transform(new Vector2(300, 100)));
+            keyed.Draw(1, new Transform(new Vector2(320, 100)));
+            Assert.Equal(Color.BLACK, Pixel(302, 102));
+            Assert.Equal(Color.BLUE, Pixel(322, 102));
+            keyed.Destroy();
 
             SheetSprite sprite = new SheetSprite();
             sprite.Create(sheet, 0, 2, 0f, AnimationType.LOOP);

@@ -1,5 +1,6 @@
 using SDL2;
 using System;
+using System.Runtime.InteropServices;
 
 namespace RalreLin
 {
@@ -92,7 +93,7 @@ namespace RalreLin
             if (surface == IntPtr.Zero)
                 throw new Exception(string.Format("The file '{0}' was not found or does not exist", TextureName));
 
-            SDL.SDL_SetColorKey(surface, 1, (uint)colorKey);
+            SDL.SDL_SetColorKey(surface, 1, SDL.SDL_MapRGB(Marshal.PtrToStructure<SDL.SDL_Surface>(surface).format, colorKey.R, colorKey.G, colorKey.B));
             SDLTexture = SDL.SDL_CreateTextureFromSurface(Renderer.SDLRenderer, surface);
             SDL.SDL_FreeSurface(surface);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 using SDL2;
 
@@ -111,7 +112,7 @@ namespace RalreLin
 			if (tmpSurface == IntPtr.Zero)
 				throw new Exception("The file '" + textureName + "' was not found or does not exist");
 
-			IntPtr fmt = SDL.SDL_AllocFormat(SDL.SDL_GetWindowPixelFormat(Engine.Window));
+			IntPtr fmt = Marshal.PtrToStructure<SDL.SDL_Surface>(tmpSurface).format;
 			SDL.SDL_SetColorKey(tmpSurface, 1, SDL.SDL_MapRGB(fmt, colorKey.R, colorKey.G, colorKey.B));
 
 			SDLTexture = SDL.SDL_CreateTextureFromSurface(Renderer.SDLRenderer, tmpSurface);
