@@ -297,11 +297,22 @@ namespace RalreLin.Tests
             Assert.True(Pixels(Color.BLUE, 150, 400, 60, 25) > 20);
             Assert.Equal("The file 'missing.ttf' was not found or does not exist",
                 Assert.Throws<Exception>(() => new Text().Create("Hi", "missing.ttf", 20)).Message);
-
+            int fonts = OpenFonts();
             text.Destroy();
+            Assert.Equal(fonts - 1, OpenFonts());
+
+            area.Create("One", "consola.ttf", 40, Color.GREEN);
+            block.Create("Red\\", "consola.ttf", 20); // an empty part after the last code
+            Clear();
+            area.Draw();
+            Assert.True(Pixels(Color.GREEN, 100, 225, 80, 10) > 20); // at the new size
+
             area.Destroy();
             centred.Destroy();
             block.Destroy();
+            Stop();
+            Assert.Equal(0, OpenFonts()); // the font manager's, closed at shutdown
+            Start("probe");
         }
 
         [Fact]

@@ -68,6 +68,7 @@ namespace RalreLin
         //Destroy the SDL Font
         public void Destroy()
         {
+            SDL_ttf.TTF_CloseFont(SDLFont);
             SDLFont = IntPtr.Zero;
         }
 

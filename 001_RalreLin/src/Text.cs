@@ -10,6 +10,8 @@ namespace RalreLin
         string[] TextLines;
         // SDL_ttf library handles data types
         IntPtr Font;
+        // Engine.ShutdownCount when the font was opened
+        int FontShutdownCount;
         public int FontSize { get; private set; }
         public Color ForegroundColor { get; private set; }
         List<Texture> LineTextures = new List<Texture>();
@@ -28,6 +30,7 @@ namespace RalreLin
         public void Create(string text, string fontname, int size, Color fgColor = null, TextAlignment alignment = TextAlignment.LEFT)
         {
             RawText = text;
+            bool fontChanged = !Fontname.Equals(fontname) || FontSize != size;
             FontSize = size;
             ForegroundColor = fgColor ?? Color.WHITE;
             TextAlignment = alignment;
@@ -43,13 +46,14 @@ namespace RalreLin
                     AlignmentOriginPoint = Vector2.UnitX;
                     break;
             }
-            if(!Fontname.Equals(fontname))
+            if(fontChanged)
             {
                 if (Font != IntPtr.Zero)
                     SDL_ttf.TTF_CloseFont(Font);
                 Font = SDL_ttf.TTF_OpenFont(Engine.FontsPath + fontname, size);
                 if (Font == IntPtr.Zero)
                     throw new Exception(String.Format("The file '{0}' was not found or does not exist", fontname));
+                FontShutdownCount = Engine.ShutdownCount;
             }
             Fontname = fontname;
             CreateTexture();
@@ -91,6 +95,14 @@ namespace RalreLin
                     LineTextures[i].Destroy();
             }
             LineTextures.Clear();
+
+            if (Font != IntPtr.Zero)
+            {
+                IntPtr font = Font;
+                Engine.Release(FontShutdownCount, () => SDL_ttf.TTF_CloseFont(font));
+                Font = IntPtr.Zero;
+                Fontname = "";
+            }
         }
 
         public void SetText(string text)

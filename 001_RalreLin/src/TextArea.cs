@@ -33,10 +33,11 @@ namespace RalreLin
         {
             TextLines = new List<TextBlock>();
             Text = text;
+            bool fontChanged = Fontname != fontname || FontSize != size;
             FontSize = size;
             ForegroundColor = fgColor ?? Color.WHITE;
             TextAlignment = alignment;
-            if (Fontname != fontname)
+            if (fontChanged)
             {
                 Font = FontManager.GetFont(fontname, size);
             }

@@ -46,6 +46,7 @@ namespace RalreLin
             switch (TextAlignment)
             {
                 case TextAlignment.LEFT:
+                    AlignmentOriginPoint = Vector2.Zero;
                     break;
                 case TextAlignment.CENTER:
                     AlignmentOriginPoint = Vector2.One / 2;
@@ -146,7 +147,7 @@ namespace RalreLin
                 for (int i = 0; i < SplitText.Length; i++)
                 {
                     Color fgColor = ForegroundColor;
-                    if (i != 0)
+                    if (i != 0 && SplitText[i] != "")
                     {
                         switch (SplitText[i][0])
                         {
