@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 using static RalreLin.Tests.Harness;
@@ -110,16 +111,27 @@ namespace RalreLin.Tests
             Assert.Equal(1, audio.Volume);
         }
 
+        // The volume the stand-in's channel was last given
+        private static float ChannelVolume(Audio audio) =>
+            (float)typeof(FMOD.Channel).GetField("volume", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio.FMODChannel);
+
         [Fact]
-        public void VolumeTiersScaleTheVolumeOfTheirType()
+        public void VolumeTiersScaleWhatTheChannelPlaysOfTheirType()
         {
             AudioManager.MasterVolume = 0.5f;
             AudioManager.SfxVolume = 0.5f;
             AudioManager.MusicVolume = 3;
             Assert.Equal(1, AudioManager.MusicVolume);
 
-            Assert.Equal(0.25f, Create(100).Volume);
-            Assert.Equal(0.5f, Create(101, 0, AudioType.MUSIC).Volume);
+            Audio sfx = Create(100, -1), music = Create(101, -1, AudioType.MUSIC);
+            sfx.Play();
+            sfx.Play(); // played again, at the same volume
+            Assert.Equal(1, sfx.Volume);
+            Assert.Equal(0.25f, ChannelVolume(sfx));
+
+            music.FadeIn(100);
+            Assert.True(FramesUntil(() => music.Volume == 1, 30));
+            Assert.Equal(0.5f, ChannelVolume(music));
         }
     }
 }

@@ -97,15 +97,15 @@ namespace RalreLin
             }
         }
 
-        //Volume level: [0 - 1]
+        //Volume level: [0 - 1]; the channel plays it scaled by the audio type's and the master volume tiers
         private float volume = 1.0f;
         public float Volume
         {
             get { return volume; }
             set
             {
-                volume = MathFunctions.Clamp(0f, value * (AudioType == AudioType.SFX ? AudioManager.SfxVolume : AudioManager.MusicVolume) * AudioManager.MasterVolume, 1f);
-                if (FMODChannel != null) FMODChannel.setVolume(volume);
+                volume = MathFunctions.Clamp(0f, value, 1f);
+                if (FMODChannel != null) FMODChannel.setVolume(volume * (AudioType == AudioType.SFX ? AudioManager.SfxVolume : AudioManager.MusicVolume) * AudioManager.MasterVolume);
             }
         }
 
