@@ -79,6 +79,7 @@ namespace RalreLin.Tests
 
             Assert.True(Circle(0, 0, 2).IsWithin(Circle(1, 0, 5)));
             Assert.False(Circle(0, 0, 2).IsWithin(Circle(4, 0, 5)));
+            Assert.False(Circle(1, 0, 5).IsWithin(Circle(0, 0, 2))); // the larger around the smaller
 
             CollisionCircle circle = new CollisionCircle(); // on no entity, so that its own position could move
             circle.Create(new Vector2(50, 50), 10);

@@ -24,12 +24,16 @@ namespace RalreLin.Tests
             Vector2 turned = rotation * Vector2.UnitX;
             Assert.Equal(0, turned.X, 4);
             Assert.Equal(1, turned.Y, 4);
-            Assert.Equal(new Vector2(1, 1), translation * Vector2.One); // a direction does not move
+            Assert.Equal(new Vector2(6, 7), translation * Vector2.One);
 
             Matrix3x3 product = scale * translation;
             Near(new Vector3(2, 0, 0), product.GetRow(0));
             Near(new Vector3(5, 6, 1), product.GetRow(2));
+            Assert.Equal(new Vector2(7, 9), product * Vector2.One);
             Near(new Vector3(0, 1, 0), (Matrix3x3.Identity * rotation * rotation * rotation * rotation).GetRow(1));
+            Matrix3x3 copy = Matrix3x3.Identity;
+            copy.Scale(4);
+            Near(new Vector3(1, 0, 0), Matrix3x3.Identity.GetRow(0)); // the copy is a matrix of its own
             Assert.Throws<IndexOutOfRangeException>(() => scale.GetRow(3));
         }
 
@@ -53,6 +57,7 @@ namespace RalreLin.Tests
             Assert.Equal(2, MathFunctions.ClampLow(2, 1));
             Assert.Equal(2, MathFunctions.ClampHigh(3, 2));
             Assert.Equal(1.23f, MathFunctions.Truncate(1.2345f, 2));
+            Assert.Equal(1.23f, MathFunctions.Truncate(1.238f, 2));
             Assert.Equal(-1, MathFunctions.Truncate(-1.7f));
             Assert.Equal(2, MathFunctions.Mod(-1, 3));
             Assert.Equal(1, MathFunctions.Mod(7, 3));

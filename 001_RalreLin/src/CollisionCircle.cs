@@ -100,7 +100,7 @@ namespace RalreLin
 
             if (collision is CollisionCircle)
             {
-                return Vector2.Length(Position + offset, collision.Position) <= Math.Abs(Radius - ((CollisionCircle)collision).Radius);
+                return Vector2.Length(Position + offset, collision.Position) <= ((CollisionCircle)collision).Radius - Radius;
             }
             else if (collision is CollisionBox)
             {

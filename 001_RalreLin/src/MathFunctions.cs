@@ -54,7 +54,7 @@ namespace RalreLin
 			if (places == 0)
 				return (int)value;
 			float pow = (float)System.Math.Pow(10, places);
-			return (int)(System.Math.Round(value * pow)) / pow;
+			return (int)(System.Math.Truncate(value * pow)) / pow;
 		}
 
 		public static float Mod(float v1, float v2)

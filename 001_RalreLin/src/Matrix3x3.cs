@@ -17,7 +17,7 @@ namespace RalreLin
 			set { _m = value; }
 		}
 
-		public static Matrix3x3 Identity { get; } = new Matrix3x3(new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 1));
+		public static Matrix3x3 Identity => new Matrix3x3(new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 1));
 
 		/// <summary>
 		/// Retreives a row from the matrix in the form of a new <see cref="Vector3"/> (Vector3s can be made out of the three values from each row in the matrix)
@@ -154,8 +154,8 @@ namespace RalreLin
 		/// <returns>A vector that is scaled, rotated, and/or translated from the matrix given</returns>
 		public static Vector2 operator *(Matrix3x3 mx, Vector2 v) {
 			Vector2 outputVector = new Vector2();
-			outputVector.X = (v.X * mx.m[0, 0]) + (v.Y * mx.m[1, 0]);
-			outputVector.Y = (v.X * mx.m[0, 1]) + (v.Y * mx.m[1, 1]);
+			outputVector.X = (v.X * mx.m[0, 0]) + (v.Y * mx.m[1, 0]) + mx.m[2, 0];
+			outputVector.Y = (v.X * mx.m[0, 1]) + (v.Y * mx.m[1, 1]) + mx.m[2, 1];
 			return outputVector;
 		}
 
