@@ -252,11 +252,16 @@ namespace RalreLin.Tests
             Assert.Equal(Color.RED, Pixel(102, 102));
             Assert.Equal(Color.BLUE, Pixel(112, 102));
 
-            tileset.SetTileAnimation(0, 0f, 1);
+            tileset.SetTileAnimation(0, 0f, 1, 0);
             tilemap.Update();
             Clear();
             tilemap.Draw();
             Assert.Equal(Color.BLUE, Pixel(102, 102));
+            tilemap.Update();
+            tileset.SetTileAnimation(0, 0f, 1); // fewer frames: it starts again from the first
+            Clear();
+            tilemap.Draw();
+            Assert.Equal(Color.RED, Pixel(102, 102));
 
             Assert.Equal("The tileset 'test_halves.bmp' has a maximum of 2 tiles. Tile index 2 is out of range.",
                 Assert.Throws<Exception>(() => tileset.Draw(2, new Transform())).Message);

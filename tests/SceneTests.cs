@@ -135,6 +135,11 @@ namespace RalreLin.Tests
             Assert.Equal(new[] { "fade_out_complete", "fade_in_complete" }, game.Events);
             Frames();
             Assert.Equal(new Color(100, 100, 100), Pixel(795, 595));
+
+            Renderer.FadeIn(0.2f); // from a clear screen
+            Frames();
+            Assert.True(Pixel(795, 595).R < 50);
+            Assert.True(FramesUntil(() => game.Events.Count == 3, 30));
         }
 
         [Fact]

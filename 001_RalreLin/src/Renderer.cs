@@ -216,7 +216,7 @@ namespace RalreLin
             if (speed != 0) SetFadeSpeed(speed);
             if (color != null) SetFadeColor(color);
             FadeType = FadeMode.FADE_OUT;
-            if (Fade.A == 255) Fade.A = 0;
+            if (Fade.A == 255) FadeAlpha = Fade.A = 0;
         }
 
         /// <summary>Fade toward a color at a given speed</summary>
@@ -228,7 +228,7 @@ namespace RalreLin
             if (speed != 0) SetFadeSpeed(speed);
             if (color != null) SetFadeColor(color);
             FadeType = FadeMode.FADE_IN;
-            if (Fade.A == 0) Fade.A = 255;
+            if (Fade.A == 0) FadeAlpha = Fade.A = 255;
         }
     }
 }

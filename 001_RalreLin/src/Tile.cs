@@ -56,6 +56,8 @@ namespace RalreLin
         internal Tile RemoveAnimation()
         {
             Indexes = new int[] { TileIndex };
+            FrameIndex = 0;
+            TileTimer = 0;
 
             return this;
         }
