@@ -29,12 +29,12 @@ namespace RalreLin
 
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return obj is ID && ((ID)obj).Id == Id;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }

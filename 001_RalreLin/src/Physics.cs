@@ -105,11 +105,11 @@ namespace RalreLin
 				if (Velocity.Y < 0)
 					deltaV.Y = -deltaV.Y;
 
-				if (System.Math.Abs(Velocity.X + deltaV.X) > System.Math.Abs(Velocity.X))
+				if (System.Math.Abs(deltaV.X) > System.Math.Abs(Velocity.X))
 					Velocity.X = 0;
 				else
 					Velocity.X += deltaV.X;
-				if (System.Math.Abs(Velocity.Y + deltaV.Y) > System.Math.Abs(Velocity.Y))
+				if (System.Math.Abs(deltaV.Y) > System.Math.Abs(Velocity.Y))
 					Velocity.Y = 0;
 				else
 					Velocity.Y += deltaV.Y;
