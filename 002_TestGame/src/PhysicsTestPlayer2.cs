@@ -75,7 +75,7 @@ namespace TestGame
 
             if (InputManager.ActionButtonIsPressed("player2_move_jump"))
             {
-                dir.Y = -1;
+                dir = -Vector2.UnitY;
                 Physics.ApplyForce(dir.Normalized() * JumpForce);
             }
         }

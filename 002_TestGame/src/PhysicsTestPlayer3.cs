@@ -75,7 +75,7 @@ namespace TestGame
 
             if (InputManager.ActionButtonIsPressed("player3_move_jump"))
             {
-                dir.Y = -1;
+                dir = -Vector2.UnitY;
                 Physics.ApplyForce(dir.Normalized() * JumpForce * Vector2.UnitY);
             }
         }
