@@ -72,7 +72,7 @@ namespace RalreLin.Tests
             MainReturned = true;
         }
 
-        // Finalizes what earlier runs left before the next starts, as finalizers call into SDL and the input actions
+        // Finalizes what earlier runs left before the next starts, as finalizers queue SDL releases and remove input actions
         public static void CollectGarbage()
         {
             Init();
