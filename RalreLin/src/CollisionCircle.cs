@@ -45,26 +45,26 @@ namespace RalreLin
             if (Parent == collision.Parent)
                 return false;
 
-            Vector2 v1 = Position + offset;
+            Vector2 center = Position + offset;
 
             if (collision is CollisionCircle)
             {
-                return Vector2.Length(v1, collision.Position) <= Radius + ((CollisionCircle)collision).Radius;
+                return Vector2.Length(center, collision.Position) <= Radius + ((CollisionCircle)collision).Radius;
             }
             else if (collision is CollisionBox)
             {
-                Vector2 v2 = ((CollisionBox)collision).Size;
-                Vector2 v3 = collision.Position - (v2 * collision.OriginPoint) + v2 / 2;
+                Vector2 boxSize = ((CollisionBox)collision).Size;
+                Vector2 boxCenter = collision.Position - (boxSize * collision.OriginPoint) + boxSize / 2;
 
-                Vector2 circleDistance = new Vector2(Math.Abs(v1.X - v3.X), Math.Abs(v1.Y - v3.Y));
+                Vector2 circleDistance = new Vector2(Math.Abs(center.X - boxCenter.X), Math.Abs(center.Y - boxCenter.Y));
 
-                if (circleDistance.X > (v2.X / 2 + Radius) || circleDistance.Y > (v2.Y / 2 + Radius))
+                if (circleDistance.X > (boxSize.X / 2 + Radius) || circleDistance.Y > (boxSize.Y / 2 + Radius))
                     return false;
 
-                if (circleDistance.X <= (v2.X / 2) || circleDistance.Y <= (v2.Y / 2))
+                if (circleDistance.X <= (boxSize.X / 2) || circleDistance.Y <= (boxSize.Y / 2))
                     return true;
 
-                float dist = new Vector2(circleDistance.X - v2.X / 2, circleDistance.Y - v2.Y / 2).LengthSquared();
+                float dist = new Vector2(circleDistance.X - boxSize.X / 2, circleDistance.Y - boxSize.Y / 2).LengthSquared();
                 return dist <= Radius * Radius;
             }
 

@@ -8,13 +8,13 @@ namespace RalreLin
     {
         public IntPtr Controller;
         public int Index;
-        public int InsanceID;
+        public int InstanceID;
 
         public void OnConnect(int index)
         {
             Index = index;
             Controller = SDL.SDL_GameControllerOpen(Index);
-            InsanceID = SDL.SDL_JoystickGetDeviceInstanceID(Index);
+            InstanceID = SDL.SDL_JoystickGetDeviceInstanceID(Index);
         }
 
         public GameController OnDisconnect()

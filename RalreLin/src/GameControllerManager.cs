@@ -1,5 +1,5 @@
 /*
- * Keeps every connected game controller in a dictionary keyed by its InsanceID, along with a
+ * Keeps every connected game controller in a dictionary keyed by its InstanceID, along with a
  * running count. Connect and disconnect calls change both, while rumble requests find a controller
  * by its Index instead. Initialize must run before any connect call, since the dictionary is null
  * until then.
@@ -29,8 +29,8 @@ namespace RalreLin
             GameControllerCount++;
             GameController gameController = new GameController();
             gameController.OnConnect(index);
-            // Dictionary.Add throws if a controller with the same InsanceID is already stored.
-            GameControllers.Add(gameController.InsanceID, gameController);
+            // Dictionary.Add throws if a controller with the same InstanceID is already stored.
+            GameControllers.Add(gameController.InstanceID, gameController);
         }
 
         internal static void OnControllerDisconnected(int instanceID)

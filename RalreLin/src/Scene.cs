@@ -115,7 +115,7 @@ namespace RalreLin
 
             layer.Index = index;
             Layers.Insert((int)index, layer);
-            UpdateLayerIndeces((int)index + 1);
+            UpdateLayerIndices((int)index + 1);
 
             return layer;
         }
@@ -127,7 +127,7 @@ namespace RalreLin
             Layers[(int)index].Destroy();
             Layers.RemoveAt((int)index);
 
-            if (index != LayerCount) UpdateLayerIndeces((int)index);
+            if (index != LayerCount) UpdateLayerIndices((int)index);
         }
 
         public void DeleteLayer(SceneLayer layer)
@@ -144,7 +144,7 @@ namespace RalreLin
             Layers.RemoveAt((int)fromIndex);
             Layers.Insert((int)toIndex, layer);
             
-            UpdateLayerIndeces();
+            UpdateLayerIndices();
         }
 
         public void MoveLayerDown(uint layerIndex, uint offset = 1)
@@ -162,7 +162,7 @@ namespace RalreLin
         public void MoveLayerToBack(uint layerIndex) => MoveLayer(layerIndex, 0);
         public void MoveLayerToFront(uint layerIndex) => MoveLayer(layerIndex, (uint)LastLayerIndex);
 
-        private void UpdateLayerIndeces(int startingPoint = 0)
+        private void UpdateLayerIndices(int startingPoint = 0)
         {
             for (int i = startingPoint; i < LayerCount; i++)
                 Layers[i].Index = (uint)i;
@@ -197,18 +197,18 @@ namespace RalreLin
         public void MoveObjectToLayer(Object obj, uint toIndex)
         {
             Object result = null;
-            int age = 0;
+            int layerIndex = 0;
 
-            for (; age < LayerCount; age++)
+            for (; layerIndex < LayerCount; layerIndex++)
             {
-                result = Layers[age].GetObject(obj);
+                result = Layers[layerIndex].GetObject(obj);
                 if (result != null)
                     break;
             }
             if (result == null) return;
-            if (age == toIndex) return;
+            if (layerIndex == toIndex) return;
 
-            Layers[age].RemoveObject(obj);
+            Layers[layerIndex].RemoveObject(obj);
             Layers[(int)toIndex].AddObject(result);
         }
 

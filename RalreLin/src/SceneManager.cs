@@ -21,16 +21,16 @@ namespace RalreLin
         public static void Initialize()
         {
             // Create all of the scenes.
-            foreach (Scene Scene in GameScenes.Values)
-                Scene.Create();
+            foreach (Scene scene in GameScenes.Values)
+                scene.Create();
         }
 
         // Shutdown the scene management portion of the engine.
         public static void Shutdown()
         {
             // Destroy all of the scenes.
-            foreach (Scene Scene in GameScenes.Values)
-                Scene.Destroy();
+            foreach (Scene scene in GameScenes.Values)
+                scene.Destroy();
         }
 
         // Returns whether a scene exists.
@@ -62,7 +62,7 @@ namespace RalreLin
                 throw new Exception("Scene \"" + sceneID + "\" does not exist");
 
             // The previous scene is neither destroyed nor notified when this changes.
-            CurrentScene = GameScenes[sceneID] as Scene;
+            CurrentScene = GameScenes[sceneID];
         }
     }
 }
