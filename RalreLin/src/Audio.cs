@@ -213,7 +213,7 @@ namespace RalreLin
                 else
                 {
                     //adjust the volume based on the delta time and fade information so that the audio fades over ~FadeDuration time
-                    Volume += (FadeInfo.FadeToVolume - FadeInfo.FadeFromVolume) * Timer.DeltaTime / ((float)FadeInfo.FadeDuration / 1000f);
+                    Volume += (FadeInfo.FadeToVolume - FadeInfo.FadeFromVolume) * Timer.DeltaTime / (FadeInfo.FadeDuration / 1000f);
 
                     //clamp the volume to prevent under/overshooting the fade destination volume
                     if (FadeInfo.FadeFromVolume > FadeInfo.FadeToVolume) Volume = MathFunctions.ClampLow(FadeInfo.FadeToVolume, Volume); //Fade out

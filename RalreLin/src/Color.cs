@@ -99,15 +99,13 @@ namespace RalreLin
         //Conversion from engine Color to SDL_Colors
         public static explicit operator SDL.SDL_Color(Color c)
         {
-            SDL.SDL_Color sdlColor = new SDL.SDL_Color() { r = c.R, g = c.G, b = c.B, a = c.A };
-            return sdlColor;
+            return new SDL.SDL_Color() { r = c.R, g = c.G, b = c.B, a = c.A };
         }
 
         //Conversion from Engine Color to a packed ARGB value
         public static explicit operator uint(Color c)
         {
-            uint col = ((uint)c.A << 24) | ((uint)c.R << 16) | ((uint)c.G << 8) | (c.B);
-            return col;
+            return ((uint)c.A << 24) | ((uint)c.R << 16) | ((uint)c.G << 8) | (c.B);
         }
 
         //Generates a random RGB Color

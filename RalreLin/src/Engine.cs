@@ -119,9 +119,8 @@ namespace RalreLin
                     InputManager.OnInput(inputInfo);
                     break;
                 case SDL.SDL_EventType.SDL_CONTROLLERAXISMOTION:
-                    const int deadZone = 8000;
                     int axisValue = toPopulate.caxis.axisValue;
-                    if (Math.Abs(axisValue) < deadZone) axisValue = 0;
+                    if (Math.Abs(axisValue) < GameControllerManager.AXIS_DEAD_ZONE) axisValue = 0;
                     inputInfo = new InputInfo(DeviceType.GAME_CONTROLLER, toPopulate.jdevice.which, (SDL.SDL_GameControllerAxis)toPopulate.caxis.axis, axisValue);
                     InputManager.OnInput(inputInfo);
                     break;

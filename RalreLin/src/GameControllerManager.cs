@@ -54,7 +54,7 @@ namespace RalreLin
             if (GameControllers.Any(c => c.Value.Index == index))
             {
                 var controller = GameControllers.Single(c => c.Value.Index == index).Value.Controller;
-                SDL2.SDL.SDL_GameControllerRumble(controller, low_frequency_rumble, high_frequency_rumble, (uint)MathFunctions.ClampLow(16f, (float)duration_ms));
+                SDL2.SDL.SDL_GameControllerRumble(controller, low_frequency_rumble, high_frequency_rumble, (uint)MathFunctions.ClampLow(16f, duration_ms));
             }
         }
     }

@@ -70,8 +70,7 @@ namespace RalreLin
             {
                 if (parentLayer.Objects[i] is Entity)
                 {
-                    var c = ((Entity)parentLayer.Objects[i]).GetComponents<ICollision>().Cast<ICollision>().ToList();
-                    collisions.AddRange(c);
+                    collisions.AddRange(((Entity)parentLayer.Objects[i]).GetComponents<ICollision>().Cast<ICollision>());
                 }
             }
 
@@ -90,10 +89,7 @@ namespace RalreLin
             List<ICollision> collisions = new List<ICollision>();
             foreach (Entity e in parentLayer.Objects.Where(o => o is Entity))
             {
-                var temp = e.GetComponents<ICollision>().Cast<ICollision>().ToList();
-                collisions.AddRange(temp);
-                temp.Clear();
-                temp = null;
+                collisions.AddRange(e.GetComponents<ICollision>().Cast<ICollision>());
             }
 
             return collisions.Where(c => IntersectsWith(c, offset)).ToList();

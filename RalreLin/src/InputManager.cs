@@ -181,7 +181,7 @@ namespace RalreLin
 
             // Each component is read raw, with no dead zone applied. For example, LEFTX stored at
             // 16000 with no LEFTY entry gives (16000, 0) for LEFT.
-            return new Vector2((int)GetGameControllerAxisValue(horizontal, deviceIndex), (int)GetGameControllerAxisValue(vertical, deviceIndex));
+            return new Vector2(GetGameControllerAxisValue(horizontal, deviceIndex), GetGameControllerAxisValue(vertical, deviceIndex));
         }
 
         /// <summary>

@@ -174,9 +174,6 @@ namespace RalreLin
 				}
 			}
 			Parent.Transform.Position += (step + stepCorrection) * Vector2.UnitY;
-
-			solids.Clear();
-			solids = null;
 		}
 
 		public void Pause()

@@ -73,7 +73,7 @@ namespace RalreLin
                     {
                         Vector2 rotationCenter = TextAlignment == TextAlignment.CENTER ?
                         new Vector2(LineTextures[i].TextureSize.X * transform.Scale.X / 2, textHeight * transform.Scale.Y * (LineTextures.Count - 2 * i) / 2) : 
-                        new Vector2((int)TextAlignment == 0 ? 0 : LineTextures[i].TextureSize.X * transform.Scale.X, 
+                        new Vector2(TextAlignment == TextAlignment.LEFT ? 0 : LineTextures[i].TextureSize.X * transform.Scale.X, 
                                     transform.Scale.Y * textHeight * (LineTextures.Count - i - LineTextures.Count));
                         LineTextures[i].Draw(new Transform(transform.Position + new Vector2(0, textHeight * i) * transform.Scale,
                             transform.Rotation, transform.Scale), AlignmentOriginPoint, rotationCenter, i == 0);
@@ -159,7 +159,6 @@ namespace RalreLin
                         lineTexture.CreateTextFromSurface(TextLines[i], surface);
                         // free the surface from the memory
                         SDL.SDL_FreeSurface(surface);
-                        surface = IntPtr.Zero;
                         // save the created texture for the current line
                         LineTextures.Add(lineTexture);
                     }

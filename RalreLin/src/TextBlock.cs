@@ -191,7 +191,6 @@ namespace RalreLin
                     Texture text = new Texture();
                     text.CreateTextFromSurface(SplitText[i], surface);
                     SDL.SDL_FreeSurface(surface);
-                    surface = IntPtr.Zero;
 
                     Textures.Add(text);
                 }

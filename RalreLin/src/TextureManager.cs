@@ -62,7 +62,6 @@ namespace RalreLin
             {
                 Textures.Remove(textureName);
                 SDL.SDL_DestroyTexture(texture);
-                texture = IntPtr.Zero;
             }
         }
 

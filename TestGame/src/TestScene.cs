@@ -52,7 +52,7 @@ namespace TestGame
 
             col = AddObject<CollisionBox>(3);
             col.Create(100, 200, false);
-            ((ICollision)col).Position = new Vector2(300, 300);
+            col.Position = new Vector2(300, 300);
 
             //sprites
             sprite1 = AddObject<Sprite>(3);
@@ -132,7 +132,7 @@ namespace TestGame
 
             if (c != null && c is ICollision)
             {
-                if (((ICollision) col).IntersectsWith(c as ICollision))
+                if (col.IntersectsWith(c as ICollision))
                 {
                     Engine.Game.FadeToScene("test_scene2", 1.5f, 1.5f);
                 }
