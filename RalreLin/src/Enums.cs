@@ -4,7 +4,7 @@
  */
 namespace RalreLin
 {
-    /// <summary>New: Animation Type Enum</summary>
+    /// <summary>Animation Type Enum</summary>
     public enum AnimationType
     {
         NONE,
@@ -13,14 +13,14 @@ namespace RalreLin
         ONCE
     }
 
-    /// <summary>New: Audio Type Enum</summary>
+    /// <summary>Audio Type Enum</summary>
     public enum AudioType
     {
         MUSIC,
         SFX
     }
 
-    /// <summary>New: Audio Loop Enum</summary>
+    /// <summary>Audio Loop Enum</summary>
     public enum AudioLoop
     {
         NO_LOOP = 0,
@@ -28,7 +28,7 @@ namespace RalreLin
         ONCE = 1
     }
 
-    /// <summary>New: Audio Pan Enum</summary>
+    /// <summary>Audio Pan Enum</summary>
     public enum AudioPan
     {
         LEFT = -1,
@@ -39,7 +39,7 @@ namespace RalreLin
         RIGHT
     }
 
-    /// <summary>New: Button State Enum</summary>
+    /// <summary>Button State Enum</summary>
     public enum ButtonState
     {
         /// <summary>
@@ -52,7 +52,7 @@ namespace RalreLin
         HELD
     }
 
-    /// <summary>New: Device Type Enum</summary>
+    /// <summary>Device Type Enum</summary>
     public enum DeviceType
     {
         KEYBOARD,
@@ -60,7 +60,7 @@ namespace RalreLin
         GAME_CONTROLLER
     }
 
-    /// <summary>New: Engine State Enum</summary>
+    /// <summary>Engine State Enum</summary>
     public enum EngineState
     {
         NONE,
@@ -69,7 +69,7 @@ namespace RalreLin
         QUIT
     }
 
-    /// <summary>New: Fade Mode Enum</summary>
+    /// <summary>Fade Mode Enum</summary>
     public enum FadeMode
     {
         NONE,
@@ -77,14 +77,14 @@ namespace RalreLin
         FADE_OUT
     }
 
-    /// <summary>New: Force Type Enum</summary>
+    /// <summary>Force Type Enum</summary>
     public enum ForceType
     {
         IMPULSE,
         VELOCITY
     }
 
-    /// <summary>New: Game Controller Analog Stick Enum</summary>
+    /// <summary>Game Controller Analog Stick Enum</summary>
     public enum GameControllerAnalogStick
     {
         /// <summary>
@@ -94,14 +94,14 @@ namespace RalreLin
         RIGHT
     }
 
-    /// <summary>New: Graph Axis Enum</summary>
+    /// <summary>Graph Axis Enum</summary>
     public enum GraphAxis
     {
         X_AXIS,
         Y_AXIS
     }
 
-    /// <summary>New: Mouse Button Enum</summary>
+    /// <summary>Mouse Button Enum</summary>
     public enum MouseButton
     {
         /// <summary>
@@ -116,7 +116,7 @@ namespace RalreLin
         X2 = 5
     }
 
-    /// <summary>New: Text Alignment Enum</summary>
+    /// <summary>Text Alignment Enum</summary>
     public enum TextAlignment
     {
         LEFT = 0,
